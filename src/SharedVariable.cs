@@ -15,7 +15,7 @@ public class SharedVariable<T> : ScriptableObject
     public void SetValue(T newValue)
     {
         // Setting an equal value is a no-op, so listeners only hear real changes.
-        if (!Object.Equals(this.value, newValue))
+        if (!object.Equals(this.value, newValue))
         {
             this.value = newValue;
             OnValueChanged?.Invoke(value);
