@@ -118,8 +118,10 @@ public class PlayerMovementController : MonoBehaviour
     void OnDestroy()
     {
         PlayerInputController.OnJump -= Jump;
-        // The static event outlives this instance, so all its subscribers are dropped here.
-        OnJump = null;
+        // The static event outlives this instance, so the live instance drops all its subscribers
+        // here; a destroyed duplicate leaves them.
+        if (instance == this)
+            OnJump = null;
     }
 
 

@@ -10,7 +10,7 @@ public class ExitController : MonoBehaviour
             // Keeps the highest unlocked index so replaying an earlier level cannot lower
             // progress.
             PlayerPrefs.SetInt("LevelUnlocked", Mathf.Max(LevelManager.CurrentLevelIndex + 1, PlayerPrefs.GetInt("LevelUnlocked", -1)));
-            if (LevelManager.CurrentLevelIndex + 1 < SceneManager.sceneCountInBuildSettings + 1)
+            if (LevelManager.CurrentLevelIndex + 1 < SceneManager.sceneCountInBuildSettings)
                 LevelManager.LoadScene(LevelManager.CurrentLevelIndex + 1);
             else
                 LevelManager.LoadScene(0);

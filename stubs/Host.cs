@@ -28,7 +28,7 @@ namespace UnityEngine
         public static void Set(object target, string field, object value) =>
             target.GetType().GetField(field, Members).SetValue(target, value);
 
-        public static IEnumerable<T> All<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
+        public static List<T> All<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 
         public static void Clear()
         {
