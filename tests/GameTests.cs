@@ -31,7 +31,7 @@ public partial class GameTests : IDisposable
             Program.Run(command);
     }
 
-    bool Heard(string sound) => log.ToString().Contains("Sound " + sound);
+    int Heard(string sound) => log.ToString().Split("Sound " + sound + Environment.NewLine).Length - 1;
 
     static void AssertNear(Vector2 expected, Vector2 actual) => Assert.InRange(Vector2.Distance(expected, actual), 0, 0.01f);
 
@@ -40,7 +40,7 @@ public partial class GameTests : IDisposable
     {
         Assert.Equal(new[] { "start", "exit" }, Host.All<Button>().Select(b => b.gameObject.name));
         Play("click start");
-        Assert.True(Heard("UI click"));
+        Assert.Equal(1, Heard("UI click"));
         var levels = Host.All<LevelSelectButtonController>();
         Assert.Equal(new[] { "1", "2" }, levels.Select(b => b.GetComponentInChildren<TMP_Text>().text));
         Assert.False(levels[1].GetComponent<Button>().interactable);
@@ -66,5 +66,31 @@ public partial class GameTests : IDisposable
         Assert.Equal(new Vector2(0, 0.5f), PlayerController.LastCheckpoint);
         Assert.Null(Host.All<Tilemap>().Single(t => t.gameObject.name == "Spawns").GetTile(Vector3Int.zero));
         Assert.Equal(PlayerController.SlimeColorState.Green, PlayerController.instance.SlimeColor);
+    }
+
+    [Fact]
+    public void ALockedLevelDoesNotLoad()
+    {
+        Play("click start");
+        Host.All<LevelSelectButtonController>()[1].OnPress();
+        Play("wait 200");
+        Assert.Equal(0, LevelManager.CurrentLevelIndex);
+    }
+
+    [Fact]
+    public void ExitButtonQuits()
+    {
+        Play("click exit");
+        Assert.Equal(1, Heard("UI click"));
+        Assert.True(Host.quit);
+    }
+
+    [Fact]
+    public void BackgroundScrollsByItsSpeedEachSecond()
+    {
+        var image = Host.All<RawImage>().Single();
+        var start = image.uvRect.position;
+        Play("wait 50");
+        AssertNear(start + new Vector2(0.1f, 0.05f), image.uvRect.position);
     }
 }
