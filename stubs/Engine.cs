@@ -190,12 +190,9 @@ namespace UnityEngine.InputSystem
         public T ReadValue<T>() where T : struct => value is T held ? held : default;
 
         // The host's, the stand-in for the keyboard: perform the action, or hold a value on it.
-        public void Perform() => performed?.Invoke(new CallbackContext { action = this });
+        public void Perform() => performed?.Invoke(new CallbackContext());
         public void Hold(object value) => this.value = value;
 
-        public struct CallbackContext
-        {
-            public InputAction action;
-        }
+        public struct CallbackContext { }
     }
 }

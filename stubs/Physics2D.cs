@@ -11,14 +11,14 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 linearVelocity;
-        public float gravityScale = 1, mass = 1;
+        public float gravityScale = 1;
         public RigidbodyType2D bodyType;
 
         public float linearVelocityX { get => linearVelocity.x; set => linearVelocity.x = value; }
         public float linearVelocityY { get => linearVelocity.y; set => linearVelocity.y = value; }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            linearVelocity += force * ((mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime) / mass);
+            linearVelocity += force * (mode == ForceMode2D.Impulse ? 1 : Time.fixedDeltaTime);
     }
 
     public class Collider2D : Behaviour
