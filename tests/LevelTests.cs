@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -83,11 +84,12 @@ public partial class GameTests
         Assert.Equal(1f, PlayerAnimator.values["Button"]);
         Assert.Equal(300f, wheel.transform.rotation.eulerAngles.z, 2);
         Assert.Equal(new Color(0, 0, 1, 0.06125f), wheel.GetComponent<Image>().color);
-        var cycle = Enumerable.Range(0, 6).Select(i =>
+        var cycle = new List<ColorBlockController.ColorBlockState>();
+        for (int i = 0; i < 6; i++)
         {
-            CycleLens(i == 0 ? 0 : 1);
-            return (ColorBlockController.ColorBlockState)Array.IndexOf(ColorBlockController.BLOCK_COLORS, block.color);
-        });
+            cycle.Add((ColorBlockController.ColorBlockState)Array.IndexOf(ColorBlockController.BLOCK_COLORS, block.color));
+            CycleLens(1);
+        }
         Assert.Equal("Blue Yellow Orange Purple Red Green", string.Join(" ", cycle));
     }
 
