@@ -153,14 +153,13 @@ public class ColorBlockController : MonoBehaviour
         if (!contactingPlayer)
             return;
 
-        // Skips the multiply once speed is already at 6 × 2.5 = 15 so repeated contacts do not
-        // stack; the check assumes a base speed of 6.
-        if (PlayerMovementController.MoveSpeed != 6f * YELLOW_SPEED_MULTIPLIER)
+        // Skips the multiply once speed is already at 6 × 2.5 = 15, or 30 for a yellow slime, so
+        // repeated contacts do not stack; the check assumes a base speed of 6.
+        if (PlayerMovementController.MoveSpeed != 6f * YELLOW_SPEED_MULTIPLIER && PlayerMovementController.MoveSpeed != 6f * YELLOW_SPEED_MULTIPLIER * 2)
             PlayerMovementController.MoveSpeed *= YELLOW_SPEED_MULTIPLIER;
 
-        // A yellow slime doubles again, 15 to 30, and this is not guarded, so each new contact
-        // doubles further.
-        if (PlayerController.instance.SlimeColor == PlayerController.SlimeColorState.Yellow)
+        // A yellow slime doubles again, 15 to 30, once.
+        if (PlayerController.instance.SlimeColor == PlayerController.SlimeColorState.Yellow && PlayerMovementController.MoveSpeed == 6f * YELLOW_SPEED_MULTIPLIER)
             PlayerMovementController.MoveSpeed *= 2;
     }
 

@@ -31,8 +31,8 @@ public class PlayerInputController : MonoBehaviour
 
     private void Start()
     {
-        // A duplicate is destroyed but still binds its actions below; its OnDestroy unbinds
-        // nothing since it is not the instance.
+        // A duplicate is destroyed and returns before binding its actions below, since its
+        // OnDestroy unbinds nothing as it is not the instance.
         if (instance != null)
         {
             Destroy(this.gameObject);
@@ -51,6 +51,9 @@ public class PlayerInputController : MonoBehaviour
         buttonAction = inputMap.FindAction("Button");
 
         pauseAction = inputMap.FindAction("Pause");
+
+        if (instance != this)
+            return;
 
         // Handlers are stored in fields so the same delegates can be unsubscribed.
         onJump = (ctx) =>

@@ -125,6 +125,29 @@ public partial class GameTests
     }
 
     [Fact]
+    public void AYellowSlimeOnTwoYellowBlocksStaysAtThirty()
+    {
+        EnterLevel(1);
+        var second = new GameObject("ColorBlock");
+        second.SetActive(false);
+        second.transform.position = new Vector3(10.5f, 0.5f, 0);
+        second.AddComponent<BoxCollider2D>().size = new Vector2(3, 1);
+        var body = second.AddComponent<Rigidbody2D>();
+        body.bodyType = RigidbodyType2D.Static;
+        var block = second.AddComponent<ColorBlockController>();
+        Host.Set(block, "rb", body);
+        Host.Set(block, "map", second.AddComponent<Tilemap>());
+        second.SetActive(true);
+        CycleLens(2);
+        PlayerController.instance.SlimeColor = Yellow;
+        MoveTo(7.5f, 1.5f);
+        Play("wait 2");
+        MoveTo(9, 1.5f);
+        Play("wait 2");
+        Assert.Equal(30f, PlayerMovementController.MoveSpeed);
+    }
+
+    [Fact]
     public void CyclingWhileOnTheBlockSwapsTheEffect()
     {
         EnterLevel(1);
@@ -245,7 +268,11 @@ public partial class GameTests
     {
         EnterLevel(1);
         bool Showing() => Host.All<Button>().Any(b => b.gameObject.name == "resume");
-        Play("pause");
+        var copy = new GameObject("Input");
+        copy.SetActive(false);
+        Host.Set(copy.AddComponent<PlayerInputController>(), "inputMap", Scenes.Controls);
+        copy.SetActive(true);
+        Play("wait 1", "pause");
         Assert.True(Showing());
         Assert.Equal(0, Time.timeScale);
         Play("pause");
