@@ -85,8 +85,8 @@ public class ColorBlockController : MonoBehaviour
         var last = blockColor;
         currentColor = BLOCK_COLORS[(int)blockColor];
         PlayerAnimationController.Instance.PlayButton();
-        // Wraps after Purple back to Red; 6 is the enum count and must change with it.
-        blockColor = (ColorBlockState)(((int)blockColor + 1) % 6);
+        // Wraps after Purple back to Red.
+        blockColor = (ColorBlockState)(((int)blockColor + 1) % BLOCK_COLORS.Length);
         map.color = BLOCK_COLORS[(int)blockColor];
         // Removes the old colour's effect before applying the new one so a player standing on the
         // block swaps effects in place.
@@ -155,11 +155,11 @@ public class ColorBlockController : MonoBehaviour
 
         // Skips the multiply once speed is already at 6 × 2.5 = 15, or 30 for a yellow slime, so
         // repeated contacts do not stack; the check assumes a base speed of 6.
-        if (PlayerMovementController.MoveSpeed != 6f * YELLOW_SPEED_MULTIPLIER && PlayerMovementController.MoveSpeed != 6f * YELLOW_SPEED_MULTIPLIER * 2)
+        if (PlayerMovementController.MoveSpeed != PlayerMovementController.BASE_MOVE_SPEED * YELLOW_SPEED_MULTIPLIER && PlayerMovementController.MoveSpeed != PlayerMovementController.BASE_MOVE_SPEED * YELLOW_SPEED_MULTIPLIER * 2)
             PlayerMovementController.MoveSpeed *= YELLOW_SPEED_MULTIPLIER;
 
         // A yellow slime doubles again, 15 to 30, once.
-        if (PlayerController.instance.SlimeColor == PlayerController.SlimeColorState.Yellow && PlayerMovementController.MoveSpeed == 6f * YELLOW_SPEED_MULTIPLIER)
+        if (PlayerController.instance.SlimeColor == PlayerController.SlimeColorState.Yellow && PlayerMovementController.MoveSpeed == PlayerMovementController.BASE_MOVE_SPEED * YELLOW_SPEED_MULTIPLIER)
             PlayerMovementController.MoveSpeed *= 2;
     }
 
@@ -173,13 +173,13 @@ public class ColorBlockController : MonoBehaviour
         if (PlayerController.instance.SlimeColor != PlayerController.SlimeColorState.Purple)
         {
             // With a boost of 2 the jump goes from 5 to 10; the guard assumes a base height of 5.
-            if (PlayerMovementController.JumpHeight != 5f * PURPLE_JUMP_BOOST)
+            if (PlayerMovementController.JumpHeight != PlayerMovementController.BASE_JUMP_HEIGHT * PURPLE_JUMP_BOOST)
                 PlayerMovementController.JumpHeight *= PURPLE_JUMP_BOOST;
         }
         else
         {
             // A purple slime gets four times the base, 5 to 20.
-            if (PlayerMovementController.JumpHeight != 5f * PURPLE_JUMP_BOOST * 2)
+            if (PlayerMovementController.JumpHeight != PlayerMovementController.BASE_JUMP_HEIGHT * PURPLE_JUMP_BOOST * 2)
                     PlayerMovementController.JumpHeight *= PURPLE_JUMP_BOOST * 2;
         }
     }
@@ -223,7 +223,7 @@ public class ColorBlockController : MonoBehaviour
 
         // Only restores the slide coefficient if nothing else changed it meanwhile.
         if (PlayerMovementController.SlowCoeff == BLUE_LERP_COEFF)
-            PlayerMovementController.SlowCoeff = .2f;
+            PlayerMovementController.SlowCoeff = PlayerMovementController.BASE_SLOW_COEFF;
         PlayerMovementController.instance.onIce = false;
     }
 
@@ -232,14 +232,14 @@ public class ColorBlockController : MonoBehaviour
         if (!contactingPlayer)
             return;
 
-        PlayerMovementController.MoveSpeed = 6f;
+        PlayerMovementController.MoveSpeed = PlayerMovementController.BASE_MOVE_SPEED;
     }
 
     private void RemovePurple()
     {
         if (!contactingPlayer)
             return;
-        PlayerMovementController.JumpHeight = 5f;
+        PlayerMovementController.JumpHeight = PlayerMovementController.BASE_JUMP_HEIGHT;
 
     }
 

@@ -116,7 +116,7 @@ public class PaintBucketController : MonoBehaviour
         PlayerController.instance.GetComponent<SpriteRenderer>().enabled = true;
         PlayerMovementController.instance.canMove = true;
         // Restores the normal slide coefficient of 0.2 once the animation is done.
-        PlayerMovementController.SlowCoeff = .2f;
+        PlayerMovementController.SlowCoeff = PlayerMovementController.BASE_SLOW_COEFF;
     }
 
     public void PlaySFX()

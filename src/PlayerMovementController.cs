@@ -9,7 +9,7 @@ public class PlayerMovementController : MonoBehaviour
     /// <summary>
     /// Falls back to the base speed of 6 when no player exists.
     /// </summary>
-    public static float MaxSpeed => instance != null ? PlayerMovementController.MoveSpeed : 6f;
+    public static float MaxSpeed => instance != null ? MoveSpeed : BASE_MOVE_SPEED;
 
     public static PlayerMovementController instance;
     public static System.Action OnJump;
