@@ -30,12 +30,12 @@ public class PlayerController : MonoBehaviour
 
     public static PlayerController instance;
 
-    public static UnityEngine.Vector2 LastCheckpoint { get; set; }
+    public static Vector2 LastCheckpoint { get; set; }
 
     public static System.Action OnSlimeColorChangedEvent;
 
-    [UnityEngine.SerializeField]
-    private UnityEngine.SpriteRenderer slimeSpriteRenderer;
+    [SerializeField]
+    private SpriteRenderer slimeSpriteRenderer;
 
     private SlimeColorState _slimeColor = SlimeColorState.Green;
     public SlimeColorState SlimeColor {
@@ -45,7 +45,7 @@ public class PlayerController : MonoBehaviour
             {
                 // Fires before _slimeColor is updated, so handlers reading SlimeColor still see
                 // the previous colour.
-                PlayerController.OnSlimeColorChangedEvent?.Invoke();
+                OnSlimeColorChangedEvent?.Invoke();
                 _slimeColor = value;
                 OnSlimeColorChanged(_slimeColor, value);
             }
