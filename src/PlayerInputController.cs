@@ -82,7 +82,7 @@ public class PlayerInputController : MonoBehaviour
         onPause = (ctx) =>
         {
             if (ReadInput)
-                DebugPause();
+                Pause();
         };
 
         jumpAction.performed += onJump;
@@ -91,7 +91,7 @@ public class PlayerInputController : MonoBehaviour
         pauseAction.performed += onPause;
     }
 
-    private void DebugPause()
+    private void Pause()
     {
         if (ReadInput)
         {
